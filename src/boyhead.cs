@@ -1,0 +1,75 @@
+using UnityEngine;
+
+public class boyhead : MonoBehaviour {
+	public float _JumpForce=5;
+	//弹力系数
+	public float _ForceFactor=0.2f;
+	public float _AddFaceRange=4f;
+	private bool _bAddForce;
+	private float _fLastBigestForce;
+	private float _AddFace=0;
+	private static float MAX_ADDFORCE=50f;
+	private GameObject _Ball;
+	private FligCtrl _Flig;
+	// Use this for initialization
+	void Start () {
+		_Ball=GameObject.Find("CurBall");
+		_Flig=FligCtrl.GetFligCtrl();
+		_Flig._Event=gameObject;
+	}
+	
+	/// <summary>
+	/// While a flig is held, the extra force follows FligCtrl's offset times _ForceFactor on every
+	/// physics step.
+	/// </summary>
+	void FixedUpdate () {
+		if(_bAddForce){
+			float fOffset=FligCtrl.GetFligCtrl().GetOffset();
+			fOffset*=_ForceFactor;
+			_AddFace=fOffset;
+		}
+	}
+	void OnFligStart(){
+		Vector3 pos=collider.bounds.center;
+		_bAddForce=true;
+		Persion2.GetInstance().Jump(5);
+		float fOffset=FligCtrl.GetFligCtrl().GetOffset();
+		fOffset*=_ForceFactor;
+		_AddFace=fOffset;
+	}
+	public void OnFligEnd(){
+		_bAddForce=false;
+	}
+	public void ClearAddFace(){
+		_bAddForce=false;
+		_AddFace=0;
+	}
+	/// <summary>
+	/// Bounce force on leaving the head is _JumpForce plus boosts. For example, base 5 at upward
+	/// speed 2 with extra force held gives 5 + 10/0.22 + 4/0.22 ≈ 68.6. Above speed 12 no force is
+	/// added.
+	/// </summary>
+	void OnCollisionExit(Collision collisionInfo) {
+		float fSpeed=collisionInfo.collider.rigidbody.velocity.y;
+		float fForce=_JumpForce;
+		if(_AddFace!=0){
+			float fTemp=12-fSpeed;
+			fForce+=fTemp/0.22f;
+			_AddFace=0;
+		}
+		_bAddForce=false;
+		if(fSpeed>12){
+			fForce=0;
+		}else if (fSpeed>=0 &&fSpeed<6){
+			float fTemp=6-fSpeed;
+			fForce+=fTemp/0.22f;
+		}
+		_fLastBigestForce=fForce;
+		collisionInfo.collider.rigidbody.AddForce(Vector3.up*fForce);
+	}
+	void OnGUI(){
+	}	
+	public bool isSaveForce(){
+		return _bAddForce;
+	}
+}
