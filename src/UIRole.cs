@@ -32,6 +32,7 @@ public class UIRole : MonoBehaviour {
 	}
 	
 	void OnGUI() {
+		UIRoot.SetCustomSkin();
 		float fDist=_curvex.Evaluate(Time.time);
 		Vector2 pos=fDist*_Dir+_CurPos;
 		GUI.DrawTexture (new Rect(pos.x,pos.y,_WindowSize.x,_WindowSize.y),_BackgroundTex);

@@ -137,6 +137,7 @@ public class UIRoot : MonoBehaviour {
 	public void ShowForceBar(float fForce){
 		_ForceBarObj.Show(true);
 		_ForceBarObj.SetData(fForce);
+		StartCoroutine("AutoHideForcebar");
 	}
 	IEnumerator AutoHideForcebar(){
 		yield return new WaitForSeconds(2);

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Marks a food item; UIRoot.AddFood counts these to place the next one.
+/// </summary>
+public class BufferObj : MonoBehaviour {
+}
