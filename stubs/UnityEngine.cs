@@ -14,7 +14,7 @@ namespace UnityEngine {
 		public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x+b.x, a.y+b.y);
 		public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x-b.x, a.y-b.y);
 		public static Vector2 operator *(float f, Vector2 a) => new Vector2(a.x*f, a.y*f);
-		public static float Distance(Vector2 a, Vector2 b) => (float)Math.Sqrt((a-b).x*(a-b).x+(a-b).y*(a-b).y);
+		public static float Distance(Vector2 a, Vector2 b) { Vector2 d=a-b; return (float)Math.Sqrt(d.x*d.x+d.y*d.y); }
 		public Vector2 normalized { get { float m=Distance(this, new Vector2()); return m>1e-5f ? (1/m)*this : new Vector2(); } }
 	}
 	public struct Vector3 {
@@ -293,8 +293,9 @@ namespace UnityEngine {
 		internal static List<MonoBehaviour.Routine> aRoutines=new List<MonoBehaviour.Routine>();
 		static double _dTime;
 		static List<T> All<T>() where T : class => aObjects.Where(g => g.active).SelectMany(g => g.aComps.OfType<T>()).ToList();
+		// As in Unity, each OnGUI starts with the default skin.
 		static void Call(string sMethod) {
-			foreach(MonoBehaviour mb in All<MonoBehaviour>()) if(mb.bStarted && mb) { GUI.skin=null; mb.Call(sMethod); }
+			foreach(MonoBehaviour mb in All<MonoBehaviour>()) if(mb.bStarted && mb) { if(sMethod=="OnGUI") GUI.skin=null; mb.Call(sMethod); }
 		}
 		public static void Reset() {
 			aObjects.Clear(); aDestroy.Clear(); aRoutines.Clear(); GUI.aDrawn.Clear(); Input.aKeys.Clear(); PlayerPrefs.aInts.Clear();
