@@ -62,8 +62,8 @@ public class UIRoot : MonoBehaviour {
 	}
 	// Update is called once per frame
 	void Update () {
-		// GetKey is true on every frame the key is held, so Pause runs once per held frame.
-		if(Input.GetKey(KeyCode.Escape))
+		// GetKeyDown is true only on the frame the key goes down, so holding it pauses once.
+		if(Input.GetKeyDown(KeyCode.Escape))
 		{
 			Pause();
 		}

@@ -79,12 +79,12 @@ namespace UnityEngine {
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 	// The host sets the keys and the mouse; a press or release counts on the first frame that sees it.
 	public static class Input {
-		internal static HashSet<KeyCode> aKeys=new HashSet<KeyCode>();
+		internal static HashSet<KeyCode> aKeys=new HashSet<KeyCode>(), aLastKeys=new HashSet<KeyCode>();
 		internal static bool bMouse, bLastMouse;
 		public static Vector3 mousePosition;
 		public static void SetKey(KeyCode key, bool bDown) { if(bDown) aKeys.Add(key); else aKeys.Remove(key); }
 		public static void SetMouse(bool bDown, Vector3 pos) { bMouse=bDown; mousePosition=pos; }
-		public static bool GetKey(KeyCode key) => aKeys.Contains(key);
+		public static bool GetKeyDown(KeyCode key) => aKeys.Contains(key) && !aLastKeys.Contains(key);
 		public static bool GetMouseButtonDown(int i) => bMouse && !bLastMouse;
 		public static bool GetMouseButtonUp(int i) => !bMouse && bLastMouse;
 	}
@@ -298,7 +298,7 @@ namespace UnityEngine {
 			foreach(MonoBehaviour mb in All<MonoBehaviour>()) if(mb.bStarted && mb) { if(sMethod=="OnGUI") GUI.skin=null; mb.Call(sMethod); }
 		}
 		public static void Reset() {
-			aObjects.Clear(); aDestroy.Clear(); aRoutines.Clear(); GUI.aDrawn.Clear(); Input.aKeys.Clear(); PlayerPrefs.aInts.Clear();
+			aObjects.Clear(); aDestroy.Clear(); aRoutines.Clear(); GUI.aDrawn.Clear(); Input.aKeys.Clear(); Input.aLastKeys.Clear(); PlayerPrefs.aInts.Clear();
 			Input.bMouse=Input.bLastMouse=false;
 			_dTime=Time.time=0; Time.timeScale=1;
 		}
@@ -316,6 +316,7 @@ namespace UnityEngine {
 				aDestroy.ForEach(g => g.Kill());
 				aDestroy.Clear();
 				Input.bLastMouse=Input.bMouse;
+				Input.aLastKeys=new HashSet<KeyCode>(Input.aKeys);
 				_dTime+=fStep*Time.timeScale;
 				Time.time=(float)_dTime;
 			}

@@ -94,7 +94,10 @@ public class JobTests {
 		Input.SetKey(KeyCode.Escape, true);
 		Engine.Run(1);
 		Assert.NotNull(Find("PauseWnd(Clone)"));
+		Object.Destroy(Find("PauseWnd(Clone)"));
+		// Still held: no second window.
 		Engine.Run(52);
+		Assert.Null(Find("PauseWnd(Clone)"));
 		Assert.Equal(1f, Time.timeScale);
 		Engine.Run(3);
 		Assert.Equal(0f, Time.timeScale);
