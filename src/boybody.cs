@@ -21,6 +21,6 @@ public class boybody : MonoBehaviour {
 		GetComponent<Animator>().SetBool("Jump",false);
 	}
 	void OnEndJump(){
-		GetComponentInChildren<boyhead>().ClearAddFace();
+		GetComponentInChildren<boyhead>().ClearAddForce();
 	}
 }

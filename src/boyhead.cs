@@ -7,7 +7,7 @@ public class boyhead : MonoBehaviour {
 	public float _AddFaceRange=4f;
 	private bool _bAddForce;
 	private float _fLastBigestForce;
-	private float _AddFace=0;
+	private float _AddForce=0;
 	private static float MAX_ADDFORCE=50f;
 	private GameObject _Ball;
 	private FligCtrl _Flig;
@@ -26,7 +26,7 @@ public class boyhead : MonoBehaviour {
 		if(_bAddForce){
 			float fOffset=FligCtrl.GetFligCtrl().GetOffset();
 			fOffset*=_ForceFactor;
-			_AddFace=fOffset;
+			_AddForce=fOffset;
 		}
 	}
 	void OnFligStart(){
@@ -35,14 +35,14 @@ public class boyhead : MonoBehaviour {
 		Persion2.GetInstance().Jump(5);
 		float fOffset=FligCtrl.GetFligCtrl().GetOffset();
 		fOffset*=_ForceFactor;
-		_AddFace=fOffset;
+		_AddForce=fOffset;
 	}
 	public void OnFligEnd(){
 		_bAddForce=false;
 	}
-	public void ClearAddFace(){
+	public void ClearAddForce(){
 		_bAddForce=false;
-		_AddFace=0;
+		_AddForce=0;
 	}
 	/// <summary>
 	/// Bounce force on leaving the head is _JumpForce plus boosts. For example, base 5 at upward
@@ -52,10 +52,10 @@ public class boyhead : MonoBehaviour {
 	void OnCollisionExit(Collision collisionInfo) {
 		float fSpeed=collisionInfo.collider.rigidbody.velocity.y;
 		float fForce=_JumpForce;
-		if(_AddFace!=0){
+		if(_AddForce!=0){
 			float fTemp=12-fSpeed;
 			fForce+=fTemp/0.22f;
-			_AddFace=0;
+			_AddForce=0;
 		}
 		_bAddForce=false;
 		if(fSpeed>12){

@@ -154,15 +154,15 @@ public class JobTests {
 	[Fact]
 	public void FlickAndJump() {
 		boyhead head=Find("head").GetComponent<boyhead>();
-		FieldInfo addFace=typeof(boyhead).GetField("_AddFace", BindingFlags.NonPublic|BindingFlags.Instance);
+		FieldInfo addForce=typeof(boyhead).GetField("_AddForce", BindingFlags.NonPublic|BindingFlags.Instance);
 		Flick(100);
 		Assert.True(Find("body").GetComponent<Animator>().GetBool("Jump"));
-		Assert.Equal(20f, (float)addFace.GetValue(head), 3);
+		Assert.Equal(20f, (float)addForce.GetValue(head), 3);
 		Input.SetMouse(false, new Vector3(900, 400, 0));
 		Engine.Run(1);
 		Assert.False(head.isSaveForce());
 		Find("body").SendMessage("OnEndJump");
-		Assert.Equal(0f, (float)addFace.GetValue(head));
+		Assert.Equal(0f, (float)addForce.GetValue(head));
 	}
 
 	[Fact]
