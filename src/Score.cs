@@ -20,9 +20,7 @@ public class Score : MonoBehaviour {
 	}
 	public void CreateDataControl(int iData,Color color){
 		Vector3 pos=transform.position;
-		string str=iData.ToString();
-		char[] aChar=str.ToCharArray();
-		foreach (char c in aChar){
+		foreach (char c in iData.ToString()){
 			
 			GameObject obj=(GameObject)(Instantiate(NumberTemplete,pos,transform.rotation));
 			obj.transform.localScale=new Vector3(fSize,fSize,fSize);
@@ -31,7 +29,7 @@ public class Score : MonoBehaviour {
 			pos+=transform.right*fWidth;
 			
 			// Turns a digit character into its value: '7' (55) minus 48 gives 7.
-			obj.GetComponent<ZFUINumber>().SetNumber((int)c-48);
+			obj.GetComponent<ZFUINumber>().SetNumber(c-48);
 		}
 	}
 	public void AddScore(int iScore){
@@ -45,12 +43,6 @@ public class Score : MonoBehaviour {
 	//显示一个整型数字
 	public void ShowScore(char cType,int iScore,Color color){
 		Vector3 pos=transform.position;
-		float fOffsetX=0;
-		float fOffsetY=0;
-		float fOffsetZ=0;
-		pos=new Vector3(pos.x+fOffsetX,pos.y+fOffsetY,pos.z+fOffsetZ);
-		string str=iScore.ToString();
-		char[] aChar=str.ToCharArray();
 		// Glyphs face the camera and are laid out along its right axis, fWidth apart, sign first.
 		// For example, 25 becomes '+', '2', '5' at offsets 0, 0.4 and 0.8. Digits are stretched
 		// 1.2× in height.
@@ -63,13 +55,13 @@ public class Score : MonoBehaviour {
 		obj.transform.parent=transform;
 		obj.GetComponent<ZFUINumber>().ShowChar(cType);
 		pos+=Camera.main.transform.right*(fWidth);
-		foreach (char c in aChar){
+		foreach (char c in iScore.ToString()){
 			GameObject obj1=(GameObject)(Instantiate(NumberTemplete,pos,rotate));
 			obj1.transform.localScale=new Vector3(fSize,fSize*1.2f,fSize);
 			obj1.transform.parent=transform;
 			obj1.renderer.material.color=color;
 			pos+=Camera.main.transform.right*(fWidth);
-			obj1.GetComponent<ZFUINumber>().ShowScore((int)c-48);
+			obj1.GetComponent<ZFUINumber>().ShowScore(c-48);
 		}
 	}
 	

@@ -25,7 +25,7 @@ public class UIRoot : MonoBehaviour {
 		// Visible height at _fDistToScreen for a 30° half-angle is 2·tan30·d. With d=5 that is
 		// about 5.77, and at 1920×1080 the width is 5.77/0.5625 ≈ 10.26.
 		float fEdgeSize=Mathf.Tan(fFov)*_fDistToScreen*2;
-		float fScale=(float)Screen.height/(float)Screen.width;
+		float fScale=(float)Screen.height/Screen.width;
 		float fEdgeWidth=fEdgeSize/fScale;
 		Vector3 topR=transform.position+transform.forward*_fDistToScreen;
 		// Move from the centre to the left edge, then back in by _fToLeft. Move up to the top,

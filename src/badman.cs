@@ -108,7 +108,6 @@ public class badman : SingleMono<badman> {
 	//2.在屏幕内 就在当前位置
 	void OnOutScreen(Vector3 target){
 		Vector3 pos=Vector3.zero;
-		Transform curHead=_Head;
 		//如果在屏幕内 保持当前位置
 		if(isInScreenScape()){
 			pos=transform.position;
@@ -120,13 +119,13 @@ public class badman : SingleMono<badman> {
 			if(Camera.main.transform.position.x<target.x){
 				// Ball is parented to the head, with a local offset that matches the facing set
 				// below.
-				_Ball.transform.parent=curHead;
+				_Ball.transform.parent=_Head;
 				_Ball.transform.localPosition=new Vector3(1.17f,1.19f,1.19f);
 				transform.rotation=Quaternion.Euler(0,270,0);
 				// Start 10 units right of the target, turned to 270 so the rival moves toward it.
 				pos=target+Vector3.right*10;
 			}else{
-				_Ball.transform.parent=curHead;
+				_Ball.transform.parent=_Head;
 				_Ball.transform.localPosition=new Vector3(2.6f,0.3f,-0.5f);
 				transform.rotation=Quaternion.Euler(0,90,0);
 				pos=target-Vector3.right*10;

@@ -30,7 +30,6 @@ public class boyhead : MonoBehaviour {
 		}
 	}
 	void OnFligStart(){
-		Vector3 pos=collider.bounds.center;
 		_bAddForce=true;
 		Persion2.GetInstance().Jump(5);
 		float fOffset=FligCtrl.GetFligCtrl().GetOffset();
