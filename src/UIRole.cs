@@ -11,7 +11,7 @@ public class UIRole : MonoBehaviour {
 	public float _fSpeed1=1;
 	private Vector2 _CurPos;
 	private Vector2 _TargetPosScreen;
-	AnimationCurve _curvex;
+	AnimationCurve _DistCurve;
 	private Vector2 _Dir;
 	// Use this for initialization
 	void Start () {
@@ -27,13 +27,13 @@ public class UIRole : MonoBehaviour {
 		_Dir=_Dir.normalized;
 		// Keyed on absolute time from Start: eases 0→fDist over _fSpeed1 seconds, then holds the
 		// end value so the window stays at the target.
-		_curvex=AnimationCurve.EaseInOut (Time.time,0,Time.time+_fSpeed1,fDist);
+		_DistCurve=AnimationCurve.EaseInOut (Time.time,0,Time.time+_fSpeed1,fDist);
 		
 	}
 	
 	void OnGUI() {
 		UIRoot.SetCustomSkin();
-		float fDist=_curvex.Evaluate(Time.time);
+		float fDist=_DistCurve.Evaluate(Time.time);
 		Vector2 pos=fDist*_Dir+_CurPos;
 		GUI.DrawTexture (new Rect(pos.x,pos.y,_WindowSize.x,_WindowSize.y),_BackgroundTex);
 
