@@ -186,7 +186,7 @@ public class badman : SingleMono<badman> {
 		// The fall is built from wherever the rise ended, so it must start only after fTimer has
 		// passed.
 		yield return new WaitForSeconds(fTimer);
-				AnimationClip clip=new AnimationClip();
+		AnimationClip clip=new AnimationClip();
 		AnimationCurve curvex=AnimationCurve.Linear(0,transform.localPosition.x,fTimer,transform.localPosition.x+_JumpPos.x);
 		AnimationCurve curvey=AnimationCurve.EaseInOut(0,transform.localPosition.y,fTimer,transform.localPosition.y-_fHeight);
 		AnimationCurve curvez=AnimationCurve.Linear(0,transform.localPosition.z,fTimer,transform.localPosition.z+_JumpPos.z);

@@ -18,7 +18,7 @@ public class gril : MonoBehaviour {
 		if(_bShowMessage){
 			// Bubble is a quarter of the screen wide and ends 20 px left of the character's screen
 			// x, at the top.
-			GUI.DrawTexture(new Rect(Camera.main.WorldToScreenPoint(transform.position).x-Screen.width   /   4-20,0,Screen.width/4,Screen.width/8),_Messages[_iCurMessage]);
+			GUI.DrawTexture(new Rect(Camera.main.WorldToScreenPoint(transform.position).x-Screen.width/4-20,0,Screen.width/4,Screen.width/8),_Messages[_iCurMessage]);
 		}
 	}
 	// Update is called once per frame
