@@ -6,8 +6,8 @@ using Xunit;
 // The engine stand-in's state is static.
 [assembly: CollectionBehavior(DisableTestParallelization=true)]
 
-// One test a job of ../shared/jobs.md, each on the example's scene after its first frame.
-public class JobTests {
+// One test a part of the game, each on the example's scene after its first frame.
+public class GameTests {
 	static UIRoot Root => UIRoot.GetRoot();
 	static GameObject Find(string sName) => GameObject.Find(sName);
 	static void Near(Vector3 expected, Vector3 actual, float fError=0.01f) => Assert.True(Vector3.Distance(expected, actual)<fError, expected+" != "+actual);
@@ -27,7 +27,7 @@ public class JobTests {
 		return (ball.velocity.y-fSpeed)*ball.mass/Engine.fStep;
 	}
 
-	public JobTests() {
+	public GameTests() {
 		Engine.Reset();
 		BmobCloud.aScores.Clear();
 		Program.Build();
