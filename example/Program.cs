@@ -11,13 +11,13 @@ public static class Program {
 		return obj;
 	}
 	// A prefab: a template that never runs itself.
-	static GameObject Templete(string sName){
+	static GameObject Template(string sName){
 		GameObject obj=new GameObject(sName);
 		obj.SetActive(false);
 		return obj;
 	}
 	static GameObject Window(string sName){
-		UIRole wnd=Templete(sName).AddComponent<UIRole>();
+		UIRole wnd=Template(sName).AddComponent<UIRole>();
 		wnd._StartPos=new Vector2(0.5f,-0.5f);
 		wnd._TargetPos=new Vector2(0.5f,0.5f);
 		wnd._fSize=0.5f;
@@ -32,15 +32,15 @@ public static class Program {
 		UIRoot root=cam.AddComponent<UIRoot>();
 		cam.AddComponent<FligCtrl>();
 		cam.AddComponent<SmoothFollowCShap>();
-		root._GoldCoin=Templete("Coin");
+		root._GoldCoin=Template("Coin");
 		root._GoldCoin.AddComponent<UICoin>();
-		GameObject number=Templete("Number");
+		GameObject number=Template("Number");
 		number.AddComponent<ZFUINumber>();
 		number.AddComponent<TextMesh>();
 		number.AddComponent<Renderer>();
-		root._GoldScore=Templete("Score");
+		root._GoldScore=Template("Score");
 		root._GoldScore.AddComponent<Score>().NumberTemplete=number;
-		root._ForceBar=Templete("ForceBar");
+		root._ForceBar=Template("ForceBar");
 		root._ForceBar.AddComponent<forcebar>();
 		root._ForceBar.AddComponent<Renderer>();
 		root._PauseWndTemplete=Window("PauseWnd");
