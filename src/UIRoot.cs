@@ -27,18 +27,18 @@ public class UIRoot : MonoBehaviour {
 		float fEdgeSize=Mathf.Tan(fFov)*_fDistToScreen*2;
 		float fScale=(float)Screen.height/Screen.width;
 		float fEdgeWidth=fEdgeSize/fScale;
-		Vector3 topR=transform.position+transform.forward*_fDistToScreen;
+		Vector3 topLeft=transform.position+transform.forward*_fDistToScreen;
 		// Move from the centre to the left edge, then back in by _fToLeft. Move up to the top,
 		// then down by _fToTop.
-		topR+=-camera.transform.right*(fEdgeWidth/2-_fToLeft);
-		topR+=transform.up*(fEdgeSize/2-_fToTop);
-		GameObject obj=(GameObject)(Instantiate(_GoldCoin,topR,transform.rotation));
+		topLeft+=-camera.transform.right*(fEdgeWidth/2-_fToLeft);
+		topLeft+=transform.up*(fEdgeSize/2-_fToTop);
+		GameObject obj=(GameObject)(Instantiate(_GoldCoin,topLeft,transform.rotation));
 		obj.transform.parent=transform;
 		
 		_GoldCoinObj=obj.GetComponent<UICoin>();
 		// The score sits 0.45 to the right of the coin.
-		topR+=camera.transform.right*0.45f;
-		GameObject obj1=(GameObject)(Instantiate(_GoldScore,topR,transform.rotation));
+		topLeft+=camera.transform.right*0.45f;
+		GameObject obj1=(GameObject)(Instantiate(_GoldScore,topLeft,transform.rotation));
 		_Score=obj1.GetComponent<Score>();
 		obj1.transform.parent=transform;
 		Vector3 vForceBar=transform.position+transform.forward*_fDistToScreen;
@@ -93,10 +93,10 @@ public class UIRoot : MonoBehaviour {
 	public void AddFood(GameObject obj){
 		Vector3 pos;
 		//如果有已经在队列中的 先删除他
-		Transform temp=transform.FindChild(obj.name);
-		if(temp!=null){
-			pos=temp.position;
-			Destroy(temp.gameObject);
+		Transform oldFood=transform.FindChild(obj.name);
+		if(oldFood!=null){
+			pos=oldFood.position;
+			Destroy(oldFood.gameObject);
 		}else{
 			int iEnd=0;
 			BufferObj[] aobj=GetComponentsInChildren<BufferObj>();
