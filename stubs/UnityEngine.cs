@@ -58,7 +58,6 @@ namespace UnityEngine {
 		public float x, y, width, height;
 		public Rect(float x, float y, float width, float height) { this.x=x; this.y=y; this.width=width; this.height=height; }
 	}
-	public struct Bounds { public Vector3 center; }
 	public struct Material { public Color color; }
 	public static class Mathf {
 		public const float PI=(float)Math.PI;
@@ -227,7 +226,7 @@ namespace UnityEngine {
 	}
 	public class Renderer : Component { public Material material; public bool enabled=true; }
 	public class TextMesh : Component { public string text; }
-	public class Collider : Component { public Bounds bounds => new Bounds { center=transform.position }; }
+	public class Collider : Component { }
 	public class Collision { public Collider collider; }
 	public class Rigidbody : Component {
 		public Vector3 velocity;
