@@ -6,7 +6,7 @@ public class boyhead : MonoBehaviour {
 	public float _ForceFactor=0.2f;
 	public float _AddFaceRange=4f;
 	private bool _bAddForce;
-	private float _fLastBigestForce;
+	private float _fLastForce;
 	private float _AddForce=0;
 	private static float MAX_ADDFORCE=50f;
 	private GameObject _Ball;
@@ -19,7 +19,7 @@ public class boyhead : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// While a flig is held, the extra force follows FligCtrl's offset times _ForceFactor on every
+	/// While a flick is held, the extra force follows FligCtrl's offset times _ForceFactor on every
 	/// physics step.
 	/// </summary>
 	void FixedUpdate () {
@@ -63,7 +63,7 @@ public class boyhead : MonoBehaviour {
 			float fTemp=6-fSpeed;
 			fForce+=fTemp/0.22f;
 		}
-		_fLastBigestForce=fForce;
+		_fLastForce=fForce;
 		collisionInfo.collider.rigidbody.AddForce(Vector3.up*fForce);
 	}
 	void OnGUI(){
